@@ -23,6 +23,17 @@ public class GiftServer : MonoBehaviour
         if (!monSet) Destroy(gameObject);
     }
 
+    public void Update()
+    {
+        // Taken once the cube passes within 0.5 of it in z.
+        if (!monSet && Math.Abs(cube.position.z - transform.position.z) < 0.5f)
+        {
+            monSet = true;
+            JumpServer.gift = true;
+            StartCoroutine(particleS());
+        }
+    }
+
     public IEnumerator particleS()
     {
         particalMoney.loop = false;

@@ -171,6 +171,7 @@ public class InterfaceManager : MonoBehaviour {
 
     public void Shop()
     {
+        PlayerPrefs.SetString("LEVEL", Application.loadedLevelName);
 		Application.LoadLevel ("ShopSkin");
     }
 

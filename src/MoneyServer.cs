@@ -32,6 +32,20 @@ public class MoneyServer : MonoBehaviour
 		transform.localScale = new Vector3(0.13f,0.13f,0.13f);
 	}
 
+	public virtual void Update()
+	{
+		// Taken once the cube comes within 0.5 of it in z.
+		if (!monSet && Math.Abs(cube.position.z - transform.position.z) < 0.5f)
+		{
+			monSet = true;
+			JumpServer.money++;
+			child.gameObject.SetActive(false);
+			StartCoroutine(alphaTextMesh());
+			StartCoroutine(positionYLerp());
+			StartCoroutine(particleS());
+		}
+	}
+
 	public virtual IEnumerator alphaTextMesh()
 	{
 		// Lerping toward 1 only approaches it, so the loop stops at 0.89 and sets 1 exactly.

@@ -1,0 +1,251 @@
+// One short test a job of ../shared/JOBS.md, played from the start as a user would.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuAtLaunch : Play
+{
+    [Fact]
+    public void FloorsSpinInTheSkinStandsAndTheMenuAlternatesBestAndCrystals()
+    {
+        Frames(1);
+        FloorServer spawned = GameObject.Find("floor(Clone)").GetComponent<FloorServer>();
+        Assert.True(spawned.Anim.isPlaying);
+        Frames(60);
+        Assert.True(JumpServer.floorArr.length >= 3);
+        Assert.Equal(GameObject.Find("first floor top").transform, Cube.parent);
+        Assert.Contains(AnimSart.AnimName(), new[] { "idle 1", "idle 2", "idle 3" });
+        Assert.True(GameObject.Find("play button").transform.position.y > -1);
+        Assert.Contains("start button: TAP TO START", Texts());
+        Assert.Contains("crystals title: CRYSTALS", Texts());
+        Until(() => Texts().Contains("best title: BEST SCORE") && !Texts().Contains("crystals title"));
+    }
+}
+
+public class StartPlaying : Play
+{
+    [Fact]
+    public void StartBeginsPlayShowsTheScoreAndRampsTheWorldToMinus3()
+    {
+        StartPlay();
+        float firstFloor = GameObject.Find("first floor").transform.position.z;
+        Until(() => JumpServer.speedArr[0] == -3);
+        Assert.Contains("score: 0", Texts());
+        Assert.True(GameObject.Find("first floor").transform.position.z < firstFloor - 1);
+    }
+}
+
+public class Jumping : Play
+{
+    [Theory]
+    [InlineData(0, typeof(JumpDefault))]
+    [InlineData(1, typeof(JumpNoRotate))]
+    [InlineData(2, typeof(JumpRandomRotate))]
+    [InlineData(3, typeof(JumpTeleport))]
+    public void TheRightJumpLandsOnTheNextFloorAndScores(int skin, System.Type script)
+    {
+        PlayerPrefs.SetInt("OBJECTSET", skin);
+        Host.Load(0);
+        Host.Frame();
+        Assert.NotNull(Cube.GetComponent(script));
+        StartPlay();
+        Transform next = (Transform)JumpServer.floorArr[0];
+        Jump(true);
+        Assert.Equal(next, Cube.parent.parent);
+        Assert.Equal(next.position.z, Cube.position.z, 3);
+        Assert.Equal(-0.702f, Cube.position.y, 3);
+        Assert.Contains("score: 1", Texts());
+        Jump(true);
+        Assert.Contains("score: 2", Texts());
+    }
+}
+
+public class GameOver : Play
+{
+    [Fact]
+    public void TheWrongJumpFallsBrakesTheWorldAndShowsTheNewRecord()
+    {
+        StartPlay();
+        Jump(true);
+        Jump(false);
+        Until(() => Cube.position.y <= -5);
+        Until(() => JumpServer.speedArr[0] == 0);
+        Assert.Contains("ad: an interstitial ad would show now", log.ToString());
+        Until(() => Texts().Contains("game over score: SCORE\\n1"));
+        string texts = Texts();
+        Assert.Contains("game over best: LAST RECORD\\n0", texts);
+        Assert.Contains("game over new record: NEW RECORD!", texts);
+        Assert.Contains("game over crystals all: crystals\\n0", texts);
+        Assert.Equal(1, Pref("HIGHTSCORE"));
+    }
+}
+
+public class Crystals : Play
+{
+    [Fact]
+    public void ACrystalOnTheNextFloorIsTakenOnLandingAndReachesTheTotal()
+    {
+        StartPlay();
+        Transform next = (Transform)JumpServer.floorArr[0];
+        JumpServer jumps = GameObject.FindWithTag("Player").GetComponent<JumpServer>();
+        GameObject crystal = Object.Instantiate(jumps.moneyPerfab, new Vector3(0, -0.91f, next.position.z), Quaternion.identity);
+        Frames(2);
+        Jump(true);
+        Assert.Equal(1, JumpServer.money);
+        Assert.False(crystal.transform.GetChild(0).gameObject.activeSelf);
+        Until(() => Texts().Contains("crystal text: +1"));
+        Until(() => !crystal);
+        Jump(false);
+        Until(() => Pref("MONEY") == 1);
+        Until(() => Texts().Contains("game over crystals all: crystals\\n1"));
+    }
+}
+
+public class Gift : Play
+{
+    [Fact]
+    public void AGiftJumpedThroughOpensTheGiftsLevelAtTheNextDeath()
+    {
+        StartPlay();
+        Transform next = (Transform)JumpServer.floorArr[0];
+        JumpServer jumps = GameObject.FindWithTag("Player").GetComponent<JumpServer>();
+        Object.Instantiate(jumps.giftPerfab, new Vector3(0, 0, (next.position.z + Cube.position.z) / 2), Quaternion.identity);
+        Frames(2);
+        Jump(true);
+        Assert.True(JumpServer.gift);
+        Jump(false);
+        Until(() => Host.Levels.Contains("Gifts"));
+        Assert.False(GameObject.FindWithTag("Canvas"));
+        Assert.Contains("gifts button text: OPEN", Texts());
+    }
+}
+
+public class Pausing : Play
+{
+    [Fact]
+    public void PauseEasesTimeToZeroIgnoresJumpsAndResumes()
+    {
+        StartPlay();
+        Tap("pause");
+        Until(() => Time.timeScale == 0);
+        Assert.Contains("pause menu text: MENU", Texts());
+        Assert.Contains("pause play text: PLAY", Texts());
+        Tap("min");
+        Tap("max");
+        Assert.False(JumpServer.inJump);
+        Tap("pause");
+        Until(() => Time.timeScale == 1);
+        Jump(true);
+        Assert.Equal(1, JumpServer.score);
+    }
+}
+
+public class Helping : Play
+{
+    static void Swipe(float from, float to)
+    {
+        Run("mouse down " + from + " 240");
+        Frames(2);
+        Run("mouse move " + to + " 240");
+        Frames(2);
+        Run("mouse up");
+        Frames(30);
+    }
+
+    [Fact]
+    public void HelpPagesSwipeToGoWhichStartsPlay()
+    {
+        Frames(30);
+        Tap("help");
+        Frames(30);
+        Assert.Contains("help choice text: BACK", Texts());
+        for (int i = 0; i < 3; i++) Swipe(600, 100);
+        Assert.Contains("help choice text: GO !", Texts());
+        Tap("choice");
+        Until(() => JumpServer.isPlay);
+    }
+
+    [Fact]
+    public void BackReturnsToTheMenu()
+    {
+        Frames(30);
+        Tap("help");
+        Frames(30);
+        Tap("choice");
+        Until(() => !GameObject.Find("help"));
+        Assert.True(JumpServer.isGMenu);
+        Assert.Contains("start button: TAP TO START", Texts());
+    }
+}
+
+public class Settings : Play
+{
+    [Fact]
+    public void SettingsOpenItsLinksAndCloseAgain()
+    {
+        Frames(30);
+        Tap("settings");
+        Frames(30);
+        Assert.Contains("settings title: SETTINGS", Texts());
+        Tap("pay");
+        Tap("share");
+        Tap("site");
+        Assert.Equal(3, log.ToString().Split('\n').Count(l => l.StartsWith("open URL https://")));
+        Tap("settings");
+        Until(() => !GameObject.Find("settings"));
+        Assert.Equal("the button pay is not shown", Tap("pay"));
+    }
+}
+
+public class ExitDialog : Play
+{
+    [Fact]
+    public void EscapeOpensNoClosesYesQuits()
+    {
+        Frames(30);
+        Run("key Escape");
+        Frames(30);
+        Assert.Contains("exit title: EXIT?", Texts());
+        Tap("exit-no");
+        Until(() => !GameObject.Find("exit"));
+        Tap("exit");
+        Frames(30);
+        Assert.False(Host.Quit);
+        Tap("exit-yes");
+        Assert.True(Host.Quit);
+    }
+}
+
+public class Restart : Play
+{
+    [Fact]
+    public void RestartPlaysAtOnceAndMenuReturnsToTheMenu()
+    {
+        StartPlay();
+        Jump(false);
+        Until(() => GameObject.Find("game over"));
+        Tap("restart");
+        Frames(1);
+        Until(() => JumpServer.isPlay);
+        Assert.Equal(0, Pref("RESTART"));
+        Jump(false);
+        Tap("menu");
+        Frames(60);
+        Assert.False(JumpServer.isPlay);
+        Assert.True(JumpServer.isGMenu);
+        Assert.Contains("start button: TAP TO START", Texts());
+    }
+}
+
+public class Axe : Play
+{
+    [Fact]
+    public void OneAxeIsAddedFarAhead()
+    {
+        Until(() => GameObject.FindWithTag("Axe"), 5000);
+        Assert.Contains("axe(Clone) 0.00 -2.81 30.00", Show());
+        Frames(1000);
+        Assert.Single(Host.Live(), g => g.tag == "Axe");
+    }
+}
