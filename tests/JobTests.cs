@@ -45,9 +45,7 @@ public class Jumping : Play
     [InlineData(3, typeof(JumpTeleport))]
     public void TheRightJumpLandsOnTheNextFloorAndScores(int skin, System.Type script)
     {
-        PlayerPrefs.SetInt("OBJECTSET", skin);
-        Host.Load(0);
-        Host.Frame();
+        Relaunch(("OBJECTSET", skin));
         Assert.NotNull(Cube.GetComponent(script));
         StartPlay();
         Transform next = (Transform)JumpServer.floorArr[0];
@@ -86,10 +84,12 @@ public class Crystals : Play
     [Fact]
     public void ACrystalOnTheNextFloorIsTakenOnLandingAndReachesTheTotal()
     {
+        Relaunch(("MONEY", 10));
         StartPlay();
         Transform next = (Transform)JumpServer.floorArr[0];
-        JumpServer jumps = GameObject.FindWithTag("Player").GetComponent<JumpServer>();
-        GameObject crystal = Object.Instantiate(jumps.moneyPerfab, new Vector3(0, -0.91f, next.position.z), Quaternion.identity);
+        // The spawner may have put one there already; else one is added as it would.
+        MoneyServer spawned = Host.Live().Select(g => g.GetComponent<MoneyServer>()).FirstOrDefault(m => m && m.transform.position.z == next.position.z);
+        GameObject crystal = spawned ? spawned.gameObject : UnityEngine.Object.Instantiate(GameObject.FindWithTag("Player").GetComponent<JumpServer>().moneyPerfab, new Vector3(0, -0.91f, next.position.z), Quaternion.identity);
         Frames(2);
         Jump(true);
         Assert.Equal(1, JumpServer.money);
@@ -97,8 +97,10 @@ public class Crystals : Play
         Until(() => Texts().Contains("crystal text: +1"));
         Until(() => !crystal);
         Jump(false);
-        Until(() => Pref("MONEY") == 1);
-        Until(() => Texts().Contains("game over crystals all: crystals\\n1"));
+        Until(() => Pref("MONEY") == 11);
+        Until(() => Texts().Contains("game over crystals now: crystals\\n+1"));
+        Until(() => Texts().Contains("game over crystals all: crystals\\n11"));
+        Assert.Contains("game over crystals now: crystals\\n+0", Texts());
     }
 }
 
@@ -107,15 +109,7 @@ public class Gift : Play
     [Fact]
     public void AGiftJumpedThroughOpensTheGiftsLevelAtTheNextDeath()
     {
-        StartPlay();
-        Transform next = (Transform)JumpServer.floorArr[0];
-        JumpServer jumps = GameObject.FindWithTag("Player").GetComponent<JumpServer>();
-        Object.Instantiate(jumps.giftPerfab, new Vector3(0, 0, (next.position.z + Cube.position.z) / 2), Quaternion.identity);
-        Frames(2);
-        Jump(true);
-        Assert.True(JumpServer.gift);
-        Jump(false);
-        Until(() => Host.Levels.Contains("Gifts"));
+        OpenGiftsLevel();
         Assert.False(GameObject.FindWithTag("Canvas"));
         Assert.Contains("gifts button text: OPEN", Texts());
     }
@@ -143,16 +137,6 @@ public class Pausing : Play
 
 public class Helping : Play
 {
-    static void Swipe(float from, float to)
-    {
-        Run("mouse down " + from + " 240");
-        Frames(2);
-        Run("mouse move " + to + " 240");
-        Frames(2);
-        Run("mouse up");
-        Frames(30);
-    }
-
     [Fact]
     public void HelpPagesSwipeToGoWhichStartsPlay()
     {
@@ -247,5 +231,103 @@ public class Axe : Play
         Assert.Contains("axe(Clone) 0.00 -2.81 30.00", Show());
         Frames(1000);
         Assert.Single(Host.Live(), g => g.tag == "Axe");
+    }
+}
+
+public class ShopOpens : Play
+{
+    [Fact]
+    public void TheFirstItemRisesWithItsPriceAndTheCrystals()
+    {
+        Assert.Equal("no loaded level has a button buy", Tap("buy"));
+        OpenShop();
+        Assert.Equal("free cube", ScrolItemShopExperemental1.itemActive.name);
+        Until(() => ScrolItemShopExperemental1.itemActive.position.y > 3.7f);
+        Assert.True(ScrolItemShopExperemental1.itemActive.GetComponent<Animation>().isPlaying);
+        Assert.Equal(1, GameObject.Find("title panel").GetComponent<RectTransform>().pivot.y);
+        string texts = Texts();
+        Assert.Contains("crystalsCount Text: 0 CRYSTALS", texts);
+        Assert.Contains("price: FREE", texts);
+        Assert.Contains("buy text: APPLY", texts);
+    }
+}
+
+public class ShopBrowse : Play
+{
+    [Fact]
+    public void DraggingMakesTheNextItemActiveAndReleasingShowsItsPrice()
+    {
+        OpenShop();
+        Run("mouse down 100 240");
+        Frames(2);
+        Run("mouse move 244 240");
+        Frames(30);
+        Assert.Equal("crystals cube", ScrolItemShopExperemental1.itemActive.name);
+        Assert.Equal(0, GameObject.Find("title panel").GetComponent<RectTransform>().pivot.y);
+        Run("mouse up");
+        Frames(2);
+        Assert.Contains("price: 100 CRYSTALS", Texts());
+        Until(() => ScrolItemShopExperemental1.itemActive.position.y > 3.7f);
+        Assert.Equal(0, GameObject.Find("free cube").transform.position.y);
+    }
+}
+
+public class ShopBuy : Play
+{
+    [Fact]
+    public void CrystalsBuyTheSkinWhichStandsOnTheFirstFloorAfterATap()
+    {
+        Relaunch(("MONEY", 150));
+        OpenShop();
+        Browse(1);
+        Tap("buy");
+        Assert.Equal(50, Pref("MONEY"));
+        Assert.Equal(1, Pref("OBJECTBUY1"));
+        Assert.Equal(1, Pref("OBJECTSET"));
+        Frames(1);
+        Assert.Contains("crystalsCount Text: 50 CRYSTALS", Texts());
+        Assert.True(GameObject.Find("ray"));
+        Until(() => GameObject.Find("ray").GetComponent<SpriteRenderer>().color.a == 1);
+        Frames(30);
+        Assert.Equal("ShopSkin", Application.loadedLevelName);
+        Run("mouse down 400 240");
+        Until(() => Application.loadedLevelName == "Game");
+        Run("mouse up");
+        Frames(1);
+        Assert.NotNull(Cube.GetComponent<JumpNoRotate>());
+    }
+}
+
+public class ShopLeave : Play
+{
+    [Fact]
+    public void EscapeOrBackReturnsToTheGame()
+    {
+        OpenShop();
+        Run("key Escape");
+        Until(() => Application.loadedLevelName == "Game");
+        OpenShop();
+        Tap("back");
+        Until(() => Application.loadedLevelName == "Game");
+        Until(() => Texts().Contains("start button: TAP TO START"));
+    }
+}
+
+public class GiftOpens : Play
+{
+    [Fact]
+    public void OpeningAddsAHundredCrystalsAndClosingShowsTheGameOver()
+    {
+        OpenGiftsLevel();
+        Tap("open");
+        Assert.Equal(100, Pref("MONEY"));
+        Frames(1);
+        Assert.Contains("close text: CLOSE", Texts());
+        Assert.DoesNotContain("gifts button text", Texts());
+        Until(() => Texts().Contains("MoneyText: +100 CRYSTALS"));
+        Tap("close");
+        Until(() => !Host.Levels.Contains("Gifts"));
+        Assert.True(GameObject.FindWithTag("Canvas"));
+        Until(() => Texts().Contains("game over score: SCORE\\n1"));
     }
 }
