@@ -60,7 +60,7 @@ public static class Commands
         return "";
     }
 
-    static string F(float f) { return f.ToString("0.00", CultureInfo.InvariantCulture); }
+    static string F(float f) { return (Math.Round(f, 2) + 0.0).ToString("0.00", CultureInfo.InvariantCulture); }
 
     /// <summary>What the screen shows: levels, world objects in view, visible texts, then the saved settings.</summary>
     public static string Show()

@@ -19,7 +19,6 @@ namespace UnityEngine
             public object wait;
             public double resumeAt;
             public int yieldedFrame;
-            public Coroutine handle;
         }
 
         static readonly List<Scene> levels = new List<Scene>();
@@ -282,9 +281,9 @@ namespace UnityEngine
         /// <summary>Runs the routine at once up to its first yield.</summary>
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
         {
-            var r = new Routine { owner = owner, body = body, handle = new Coroutine() };
+            var r = new Routine { owner = owner, body = body };
             if (Step(r)) routines.Add(r);
-            return r.handle;
+            return new Coroutine();
         }
 
         static bool Step(Routine r)
@@ -320,7 +319,7 @@ namespace UnityEngine
             {
                 bool any = false;
                 foreach (MonoBehaviour b in Behaviours())
-                    if (!b.started && !b.destroyed && b.gameObject.active) { Awake(b); b.started = true; any = true; Message(b, "Start"); }
+                    if (!b.started && !b.destroyed && b.gameObject.active) { b.started = true; any = true; Message(b, "Start"); }
                 if (!any) break;
             }
             foreach (MonoBehaviour b in Behaviours()) if (b.started && b.gameObject.active && Enabled(b)) Message(b, "FixedUpdate");
@@ -385,7 +384,6 @@ namespace UnityEngine
             }
             destroyQueue.Clear();
             objects.RemoveAll(g => g.destroyed);
-            routines.RemoveAll(r => !Alive(r));
             Action[] loads = pendingLoads.ToArray();
             pendingLoads.Clear();
             foreach (Action load in loads) load();

@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name; }
-
         /// <summary>A GameObject leaves with its children at the end of the frame; a component is removed.</summary>
         public static void Destroy(Object obj)
         {
@@ -45,7 +43,6 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = Host.CloneTree(source, map);
             clone.name = source.name + "(Clone)";
-            clone.transform.parent = null;
             clone.transform.position = position;
             clone.activeSelf = true;
             Host.Register(clone);
@@ -77,8 +74,6 @@ namespace UnityEngine
 
         /// <summary>Active in the hierarchy: this object and all its parents are active.</summary>
         public bool active { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.active); } }
-
-        public GameObject gameObject { get { return this; } }
 
         public void SetActive(bool value)
         {
@@ -137,8 +132,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
 
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
