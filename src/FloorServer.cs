@@ -82,7 +82,7 @@ public class FloorServer : MonoBehaviour
                 GameObject.FindWithTag("Player").SendMessage("Dead");
                 GameObject.FindWithTag("Canvas").SetActive(false);
                 yield return new WaitForSeconds(2);
-                Application.LoadLevelAdditive("Gifts");
+                GameObject.FindWithTag("Player").SendMessage("GiftClose");
             }
             else
             {

@@ -73,6 +73,26 @@ public class FloorRules : Play
         Assert.Null(Cube.parent);
         Assert.True(first);
     }
+
+    [Fact]
+    public void ACollapseWhileAGiftIsCarriedOpensGiftsAndClosingShowsTheGameOver()
+    {
+        StartPlay();
+        Transform next = (Transform)JumpServer.floorArr[0];
+        JumpServer jumps = GameObject.FindWithTag("Player").GetComponent<JumpServer>();
+        Object.Instantiate(jumps.giftPerfab, new Vector3(0, 0, (next.position.z + Cube.position.z) / 2), Quaternion.identity);
+        Object.Instantiate(jumps.moneyPerfab, new Vector3(0, -0.91f, next.position.z), Quaternion.identity);
+        Frames(2);
+        Jump(true);
+        Assert.True(JumpServer.gift);
+        Until(() => Host.Levels.Contains("Gifts"));
+        Assert.True(JumpServer.money > 0);
+        Tap("open");
+        Tap("close");
+        Until(() => !Host.Levels.Contains("Gifts"));
+        Until(() => Texts().Contains("game over score: SCORE\\n1"));
+        Assert.Equal(100 + JumpServer.money, Pref("MONEY"));
+    }
 }
 
 public class ShopRules : Play
