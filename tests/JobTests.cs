@@ -1,4 +1,4 @@
-// One short test a job of ../shared/JOBS.md, played from the start as a user would.
+// One short test for each job the game offers, played from the start as a user would.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

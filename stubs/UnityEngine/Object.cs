@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity itself): Object, GameObject, Component, Behaviour,
-// MonoBehaviour, Transform and RectTransform, doing the plain thing that ../shared/ENGINE.md lays out.
+// MonoBehaviour, Transform and RectTransform, doing the plain thing that src/ calls for.
 using System;
 using System.Collections;
 using System.Collections.Generic;

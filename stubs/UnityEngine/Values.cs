@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity itself): values, time, input, levels and saved settings,
-// doing the plain thing that ../shared/ENGINE.md lays out.
+// doing the plain thing that src/ calls for.
 using System;
 using System.Collections.Generic;
 using System.IO;
