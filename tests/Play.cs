@@ -121,8 +121,8 @@ public abstract class Play
         Frames(30);
     }
 
-    /// <summary>Plays until a gift is taken and the wrong jump opens the Gifts level.</summary>
-    protected static void OpenGiftsLevel()
+    /// <summary>Starts play and jumps through a gift placed before the next floor.</summary>
+    protected static void CarryAGift()
     {
         StartPlay();
         Transform next = (Transform)JumpServer.floorArr[0];
@@ -131,6 +131,12 @@ public abstract class Play
         Frames(2);
         Jump(true);
         Assert.True(JumpServer.gift);
+    }
+
+    /// <summary>Plays until a gift is taken and the wrong jump opens the Gifts level.</summary>
+    protected static void OpenGiftsLevel()
+    {
+        CarryAGift();
         Jump(false);
         Until(() => Host.Levels.Contains("Gifts"));
     }

@@ -77,14 +77,8 @@ public class FloorRules : Play
     [Fact]
     public void ACollapseWhileAGiftIsCarriedOpensGiftsAndClosingShowsTheGameOver()
     {
-        StartPlay();
-        Transform next = (Transform)JumpServer.floorArr[0];
-        JumpServer jumps = GameObject.FindWithTag("Player").GetComponent<JumpServer>();
-        Object.Instantiate(jumps.giftPerfab, new Vector3(0, 0, (next.position.z + Cube.position.z) / 2), Quaternion.identity);
-        Object.Instantiate(jumps.moneyPerfab, new Vector3(0, -0.91f, next.position.z), Quaternion.identity);
-        Frames(2);
-        Jump(true);
-        Assert.True(JumpServer.gift);
+        CarryAGift();
+        Object.Instantiate(GameObject.FindWithTag("Player").GetComponent<JumpServer>().moneyPerfab, new Vector3(0, -0.91f, Cube.position.z), Quaternion.identity);
         Until(() => Host.Levels.Contains("Gifts"));
         Assert.True(JumpServer.money > 0);
         Tap("open");
