@@ -74,14 +74,15 @@ public class InterfaceManager : MonoBehaviour {
         hightscoreScoreText.text = PlayerPrefs.GetInt("HIGHTSCORE") + "";
         moneyScoreText.text = PlayerPrefs.GetInt("MONEY") + "";
 
-        // Each half re-checks the flag so leaving the menu ends the cycle without further waits.
+        // Each half re-checks the flag, and each wait for a fade ends once the flag is cleared, so
+        // leaving the menu ends the cycle.
         while (JumpServer.isGMenu)
         {
             StartCoroutine(alphaUI(new Text[] { hightscoreScoreText,hightscoreTitleText}, 0.04f, 0));
             StartCoroutine(alphaUI(new Text[] { moneyScoreText, moneyTitleText }, 0.04f,1));
             if(JumpServer.isGMenu)
             {
-                while (moneyScoreText.color.a != 1) yield return new WaitForSeconds(0.5f);
+                while (moneyScoreText.color.a != 1 && JumpServer.isGMenu) yield return new WaitForSeconds(0.5f);
                 yield return new WaitForSeconds(2);
             }
 
@@ -90,7 +91,7 @@ public class InterfaceManager : MonoBehaviour {
 
             if (JumpServer.isGMenu)
             {
-                while (moneyScoreText.color.a != 0) yield return new WaitForSeconds(0.5f);
+                while (moneyScoreText.color.a != 0 && JumpServer.isGMenu) yield return new WaitForSeconds(0.5f);
                 yield return new WaitForSeconds(2);
             }
         }
@@ -208,6 +209,7 @@ public class InterfaceManager : MonoBehaviour {
 
     public void Help()
     {
+        helpBackGroundImage.gameObject.SetActive(true);
         SearhUI(helpBackGroundImage.gameObject.transform, 7, new int[] { 1, 0, 0, 0, 0, 1, 1, 1, 1, 2 }, 1);
         JumpServer.isGMenu = false;
         SearhUI(canvas, 6, new int[] { 0, 0, 0, 2, 2,2 }, 0);
@@ -260,6 +262,7 @@ public class InterfaceManager : MonoBehaviour {
 
         if (!JumpServer.isGMenu)
         {
+            settingsBackGroundImage.gameObject.SetActive(true);
             SearhUI(canvas, 6, new int[] { 0,0,0,2,2,2}, 0);
             HideTitleText(true);
             SearhUI(settingsBackGroundImage.gameObject.transform, 11, new int[] { 1,2,2,2,2 }, 1);

@@ -194,13 +194,13 @@ public class InterfaceShopExperemental : MonoBehaviour
         }
         else
         {
-            // The reveal plays only on the first unlock of a free item; later presses just apply
-            // and exit.
+            // The reveal plays only on the first unlock of a free item and leaves after a tap; later
+            // presses just apply and exit (the level loads at the frame's end, after the writes).
             if (PlayerPrefs.GetInt("OBJECTBUY" + numb) == 0)
                 StartCoroutine(alphaRay());
+            else Exit();
             PlayerPrefs.SetInt("OBJECTBUY" + numb, 1);
             PlayerPrefs.SetInt("OBJECTSET", numb);
-            Exit();
         }
         
     }

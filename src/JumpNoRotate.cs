@@ -36,7 +36,7 @@ public class JumpNoRotate : MonoBehaviour
 			while(transform.position.z < transform.parent.position.z){
 				// The landing hop moves 1.25 times faster than a missed jump, so it is shorter in
 				// time.
-				transform.Translate(new Vector3(0, 0, -JumpServer.speedArr[5] * 1.25f) * Time.deltaTime);
+				transform.Translate(new Vector3(0, 0, -JumpServer.speedArr[5] * 1.25f) * Time.deltaTime, Space.World);
 				var y = SinY();
 				Vector3 position = transform.position;
 				position.y = y;
@@ -55,7 +55,7 @@ public class JumpNoRotate : MonoBehaviour
 		}else{
 		
 			while(transform.position.z < transform.parent.position.z+offset){
-				transform.Translate(new Vector3(0, 0, -JumpServer.speedArr[5]) * Time.deltaTime);
+				transform.Translate(new Vector3(0, 0, -JumpServer.speedArr[5]) * Time.deltaTime, Space.World);
 				var y = SinY();
 				Vector3 position = transform.position;
 				position.y = y;
@@ -107,12 +107,13 @@ public class JumpNoRotate : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rounds to the nearest multiple of 90; exact 45, 135, 225 and 315 fall through to 0.
+	/// Rounds to the nearest multiple of 90; exact 135 and 225 go up to 180 and 270, exact 45 and
+	/// 315 to 0.
 	/// </summary>
 	public virtual  int  angleNormalize ( int  angle  ){
 		if (angle>45 && angle<135)angle = 90; else
-		if (angle>135 && angle<225)angle = 180; else
-		if (angle>225 && angle<315)angle = 270; else
+		if (angle>=135 && angle<225)angle = 180; else
+		if (angle>=225 && angle<315)angle = 270; else
 		angle=0;
 		return angle;
 	}

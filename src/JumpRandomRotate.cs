@@ -25,7 +25,7 @@ public class JumpRandomRotate : MonoBehaviour
 		
 			transform.parent = transform.parent.GetChild(0);
 			while(transform.position.z < transform.parent.position.z){
-				transform.Translate(new Vector3(0, 0, -JumpServer.speedArr[5] * 1.25f) * Time.deltaTime);
+				transform.Translate(new Vector3(0, 0, -JumpServer.speedArr[5] * 1.25f) * Time.deltaTime, Space.World);
 				var y = SinY();
 				Vector3 position = transform.position;
 				position.y = y;
@@ -42,7 +42,7 @@ public class JumpRandomRotate : MonoBehaviour
 		}else{
 		
 			while(transform.position.z < transform.parent.position.z+offset){
-				transform.Translate(new Vector3(0, 0, -JumpServer.speedArr[5]) * Time.deltaTime);
+				transform.Translate(new Vector3(0, 0, -JumpServer.speedArr[5]) * Time.deltaTime, Space.World);
 				var y = SinY();
 				Vector3 position = transform.position;
 				position.y = y;

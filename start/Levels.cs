@@ -292,9 +292,9 @@ public static class Levels
         OnClick("max", longJump, jumps.MAXJUMP);
         OnClick("pause", pause, ui.Pause);
         OnClick("shop", menuButton[1], ui.Shop);
-        OnClick("help", menuButton[3], () => { help.gameObject.SetActive(true); ui.Help(); });
+        OnClick("help", menuButton[3], ui.Help);
         OnClick("choice", choice, () => scroll.SendMessage("Send"));
-        OnClick("settings", menuButton[0], () => { settings.gameObject.SetActive(true); ui.Menu(); });
+        OnClick("settings", menuButton[0], ui.Menu);
         OnClick("exit", menuButton[4], ui.ExitMenuOpen);
         OnClick("exit-no", no, ui.ExitMenuClose);
         OnClick("exit-yes", yes, ui.Exit);

@@ -151,7 +151,7 @@ public class Helping : Play
     }
 
     [Fact]
-    public void BackReturnsToTheMenu()
+    public void BackReturnsToTheMenuAndHelpOpensAgain()
     {
         Frames(30);
         Tap("help");
@@ -160,6 +160,9 @@ public class Helping : Play
         Until(() => !GameObject.Find("help"));
         Assert.True(JumpServer.isGMenu);
         Assert.Contains("start button: TAP TO START", Texts());
+        Tap("help");
+        Frames(30);
+        Assert.Contains("help choice text: BACK", Texts());
     }
 }
 
@@ -179,6 +182,26 @@ public class Settings : Play
         Tap("settings");
         Until(() => !GameObject.Find("settings"));
         Assert.Equal("the button pay is not shown", Tap("pay"));
+        Tap("settings");
+        Frames(30);
+        Assert.Contains("settings title: SETTINGS", Texts());
+    }
+
+    [Fact]
+    public void LeftDuringTheCrystalsFadeInTheMenuRunsOneScoreCycleOnItsReturn()
+    {
+        Until(() => Texts().Contains("best title: BEST SCORE") && !Texts().Contains("crystals title"));
+        Until(() => Texts().Contains("crystals title"));
+        Tap("settings");
+        Frames(300);
+        Tap("settings");
+        Text crystals = GameObject.Find("crystals count").GetComponent<Text>();
+        Until(() => crystals.color.a == 1);
+        Until(() => crystals.color.a < 1);
+        int frames = 0;
+        for (; crystals.color.a > 0; frames++) Frames(1);
+        // One cycle fades 4% of the way a frame, over about 96 frames; a second cycle doubles it.
+        Assert.InRange(frames, 90, 100);
     }
 }
 

@@ -115,7 +115,7 @@ public class ShopRules : Play
     }
 
     [Theory]
-    [InlineData("", 0, "OBJECTBUY0=1 OBJECTSET=0 MONEY=0", true)]
+    [InlineData("", 0, "OBJECTBUY0=1 OBJECTSET=0 MONEY=0", false)]
     [InlineData("OBJECTBUY0", 0, "OBJECTBUY0=1 OBJECTSET=0", true)]
     [InlineData("MONEY=99", 1, "OBJECTBUY1=0 OBJECTSET=0 MONEY=99", false)]
     [InlineData("OBJECTBUY1", 1, "OBJECTBUY1=1 OBJECTSET=1", true)]
