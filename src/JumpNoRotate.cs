@@ -103,7 +103,7 @@ public class JumpNoRotate : MonoBehaviour
 			Mathf.LerpAngle(transform.localEulerAngles.z, 0, 0.01f)
 		);
 		// Peak height: at a 0.5 the result is -0.86 + 2 = 1.14; at both ends it is -0.86.
-		return -0.86f+2*Mathf.Sin(a * 3.1415926535898f);
+		return -0.86f+2*Mathf.Sin(a * Mathf.PI);
 	}
 
 	/// <summary>

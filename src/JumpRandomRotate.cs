@@ -73,7 +73,7 @@ public class JumpRandomRotate : MonoBehaviour
 		Vector3 angles = transform.eulerAngles;
 		angles.y = y;
 		transform.eulerAngles = angles;
-		return -0.86f+2*Mathf.Sin(a * 3.1415926535898f);
+		return -0.86f+2*Mathf.Sin(a * Mathf.PI);
 	}
 
 	public virtual  void  Main (){
