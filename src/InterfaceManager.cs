@@ -368,7 +368,7 @@ public class InterfaceManager : MonoBehaviour {
         StartCoroutine(alphaUI(new Text[] {scoreDeadText,hightscoreText, moneyDeadAllText}, 1));
         StartCoroutine(alphaUI(scoreCircleImage, 1));
         StartCoroutine(positionObject((RectTransform)scoreCircleImage.gameObject.GetComponent(typeof(RectTransform)), Screen.height/2));
-        StartCoroutine(filledCirlce(scoreCircleImage, (float)JumpServer.score));
+        StartCoroutine(filledCirlce(scoreCircleImage, JumpServer.score));
 
         StartCoroutine(filedScore(scoreDeadText, JumpServer.score));
         // With no crystals earned the crystals slide and count are skipped entirely.
@@ -609,9 +609,7 @@ public class InterfaceManager : MonoBehaviour {
         Image[] temp = new Image[arrCountImage]; for (var i = 0; i < arrCountImage; i++) temp[i] = imageArr[i]; imageArr = temp;
         Text[] tempt = new Text[arrCountText]; for (var i = 0; i < arrCountText; i++) tempt[i] = textArr[i]; textArr = tempt;
 
-        System.Object obj;
-
-        if (arrCountImage != 0) obj = imageArr; else obj = textArr; return obj;
+        if (arrCountImage != 0) return imageArr; else return textArr;
 
     }
 

@@ -63,7 +63,7 @@ public class InterfaceShopExperemental : MonoBehaviour
     public void SetParamCube(int price, byte type, byte numb)
     {
         // Re-enable the button first, because a previous "COMING SOON" item may have hidden it.
-        buttonText.gameObject.transform.parent.gameObject.SetActive(true);;
+        buttonText.gameObject.transform.parent.gameObject.SetActive(true);
         // itemActive must already be set by the scroll list before this runs, or this throws.
         ScrolItemShopExperemental1.itemActive.SendMessage("SelectAnimationPlay");
         if (price != 0)
@@ -245,15 +245,13 @@ public class InterfaceShopExperemental : MonoBehaviour
         // forced to 1 below.
         while (img.color.a < 0.99f)
         {
-            float a = Mathf.Lerp(img.color.a, 1, 0.01f);
             Color color = img.color;
-            color.a = a;
+            color.a = Mathf.Lerp(color.a, 1, 0.01f);
             img.color = color;
             yield return new WaitForEndOfFrame();
         }
-        int tempA = 1;
         Color newColor = img.color;
-        newColor.a = tempA;
+        newColor.a = 1;
         img.color = newColor;
         // Polls each frame until the primary mouse button or a touch is held.
         while (!Input.GetMouseButton(0))

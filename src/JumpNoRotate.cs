@@ -63,15 +63,13 @@ public class JumpNoRotate : MonoBehaviour
 				yield return new WaitForEndOfFrame();
 			}
 			// Pins z to the miss point before dropping, so the fall is straight down.
-			var z = transform.parent.position.z+offset;
 			Vector3 endPosition = transform.position;
-			endPosition.z = z;
+			endPosition.z = transform.parent.position.z+offset;
 			transform.position = endPosition;
 			// Falls 0.1 per frame, not per second, until y reaches -5; the coroutine ends there.
 			while(transform.position.y > -5){
-				var yy = transform.position.y-0.1f;
 				Vector3 fallPosition = transform.position;
-				fallPosition.y = yy;
+				fallPosition.y = transform.position.y-0.1f;
 				transform.position = fallPosition;
 				yield return new WaitForEndOfFrame();
 			}

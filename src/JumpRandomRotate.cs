@@ -49,14 +49,12 @@ public class JumpRandomRotate : MonoBehaviour
 				transform.position = position;
 				yield return new WaitForEndOfFrame();
 			}
-			var z = transform.parent.position.z+offset;
 			Vector3 endPosition = transform.position;
-			endPosition.z = z;
+			endPosition.z = transform.parent.position.z+offset;
 			transform.position = endPosition;
 			while(transform.position.y > -5){
-				var yy = transform.position.y-0.1f;
 				Vector3 fallPosition = transform.position;
-				fallPosition.y = yy;
+				fallPosition.y = transform.position.y-0.1f;
 				transform.position = fallPosition;
 				yield return new WaitForEndOfFrame();
 			}
@@ -69,9 +67,8 @@ public class JumpRandomRotate : MonoBehaviour
 	public virtual  float  SinY (){
 		var a = (transform.position.z - (transform.parent.position.z+offset)) / offY;
 		// Spin follows progress: a 0.25 sets y to 90 degrees.
-		var y = a * 360;
 		Vector3 angles = transform.eulerAngles;
-		angles.y = y;
+		angles.y = a * 360;
 		transform.eulerAngles = angles;
 		return -0.86f+2*Mathf.Sin(a * Mathf.PI);
 	}

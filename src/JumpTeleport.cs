@@ -101,10 +101,9 @@ public class JumpTeleport : MonoBehaviour
 	{
 		// Phase runs 1 at the start to 0 at the target; sin peaks mid-hop, so y goes -0.86, 1.14,
 		// -0.86 and alpha 1.3, -0.2, 1.3, which makes the cube vanish in the middle.
-		float tmp = (point.position.z - (transform.parent.position.z + offset))/offY;
-		tmp = Mathf.Sin(tmp*Mathf.PI);	
-		material.color = new Color(material.color.r,material.color.g,material.color.b, 1.5f*(1-tmp)-0.2f);	
-		return -0.86f+2*tmp;			
+		float arc = Mathf.Sin((point.position.z - (transform.parent.position.z + offset))/offY*Mathf.PI);	
+		material.color = new Color(material.color.r,material.color.g,material.color.b, 1.5f*(1-arc)-0.2f);	
+		return -0.86f+2*arc;			
 	}
 
 	public virtual void Main() {}

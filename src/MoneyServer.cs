@@ -68,10 +68,10 @@ public class MoneyServer : MonoBehaviour
 
 	public virtual IEnumerator positionYLerp()
 	{
-		Transform _object = text.gameObject.transform;
-		while (_object.position.y < 3.5f)
+		Transform textTransform = text.gameObject.transform;
+		while (textTransform.position.y < 3.5f)
 		{
-			_object.position = new Vector3(_object.position.x,_object.position.y+0.02f,_object.position.z);
+			textTransform.position = new Vector3(textTransform.position.x,textTransform.position.y+0.02f,textTransform.position.z);
 			yield return new WaitForEndOfFrame();
 		}	
 	}

@@ -27,11 +27,9 @@ public class ScrolItemShopExperemental : MonoBehaviour
 		}
 		if (isGoodZone)if (Input.GetMouseButton(0))
 		{
-			float _pos = Camera.main.ScreenToWorldPoint(new Vector2(0, Input.mousePosition.y)).y*2.3f + offsetY;
-			transform.position = new Vector3(transform.position.x, transform.position.y, _pos);
+			transform.position = new Vector3(transform.position.x, transform.position.y, Camera.main.ScreenToWorldPoint(new Vector2(0, Input.mousePosition.y)).y*2.3f + offsetY);
 			
-			_pos = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, 0)).x + offsetX;
-			transform.position = new Vector3(_pos, transform.position.y, transform.position.z);
+			transform.position = new Vector3(Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, 0)).x + offsetX, transform.position.y, transform.position.z);
 		}
 	}
 

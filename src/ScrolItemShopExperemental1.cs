@@ -33,10 +33,9 @@ public class ScrolItemShopExperemental1 : MonoBehaviour
 		// fogUp to the new one, and itemUp runs for both.
 		if (Input.GetMouseButton(0) && itemActive!=col.gameObject.transform)
 		{
-			float _pos = fogUp.position.y;
-			Vector3 _trans = fogDown.position;
-			_trans.y = _pos;
-			fogDown.position = _trans;
+			Vector3 fogDownPosition = fogDown.position;
+			fogDownPosition.y = fogUp.position.y;
+			fogDown.position = fogDownPosition;
 			
 			// itemUp is started before itemActive changes, so for the old item it skips the raise
 			// and only lowers it.
@@ -44,10 +43,9 @@ public class ScrolItemShopExperemental1 : MonoBehaviour
 			StartCoroutine(itemUp(itemActive));
 			itemActive = col.gameObject.transform;
 
-			_pos = -1.47f;
-			_trans = fogUp.position;
-			_trans.y = _pos;
-			fogUp.position = _trans;
+			Vector3 fogUpPosition = fogUp.position;
+			fogUpPosition.y = -1.47f;
+			fogUp.position = fogUpPosition;
 			
 			fogUp.parent = itemActive;
 			StartCoroutine(itemUp(itemActive));
@@ -76,7 +74,6 @@ public class ScrolItemShopExperemental1 : MonoBehaviour
 
 	public virtual IEnumerator itemUp(Transform numb)
 	{
-		bool tr = true;
 		bool bol = false;
 		// Only the active item rises; the loop ends if another item takes over, or when y passes
 		// 3.77.
@@ -97,7 +94,7 @@ public class ScrolItemShopExperemental1 : MonoBehaviour
 						canvas.SendMessage("DeselectItem");
 					}
 				}else{
-					if (bol == tr)
+					if (bol)
 					{
 						bol = false;
 						canvas.SendMessage("SelectItem");

@@ -34,7 +34,7 @@ public class ScrollUI : MonoBehaviour
         {
             // Parks every page one and a half screen widths across, off the right edge; on a 800
             // px screen that is x = 1200.
-            listArr[i].position = new Vector3((int)(Screen.width+(Screen.width/2)), listArr[i].position.y, listArr[i].position.z);
+            listArr[i].position = new Vector3(Screen.width+(Screen.width/2), listArr[i].position.y, listArr[i].position.z);
 			pointArr[i].color = new Color(0.6f, 0.6f, 0.6f);
 		}
 		
@@ -77,22 +77,19 @@ public class ScrollUI : MonoBehaviour
             if ((activeList - 1) >= 0)
             {
                 // The previous page trails one screen width to the left of the dragged page.
-                float x = Input.mousePosition.x + offset - Screen.width;
                 Vector3 pos = listArr[activeList - 1].position;
-                pos.x = x;
+                pos.x = Input.mousePosition.x + offset - Screen.width;
                 listArr[activeList - 1].position = pos;
             }
 
-            float x1 = Input.mousePosition.x + offset;
             Vector3 pos1 = listArr[activeList].position;
-            pos1.x = x1;
+            pos1.x = Input.mousePosition.x + offset;
             listArr[activeList].position = pos1;
 
             if ((activeList + 1) <= listArr.Length-1)
             {
-                float x = Input.mousePosition.x + offset + Screen.width;
                 Vector3 pos = listArr[activeList + 1].position;
-                pos.x = x;
+                pos.x = Input.mousePosition.x + offset + Screen.width;
                 listArr[activeList + 1].position = pos;
             }
         }
@@ -102,22 +99,19 @@ public class ScrollUI : MonoBehaviour
             {
                 // Each frame eases 20% of the remaining distance toward the slot: left off-screen,
                 // centre, or right off-screen.
-                float x = Mathf.Lerp(listArr[activeList-1].position.x, -Screen.width/2, 0.2f);
                 Vector3 pos = listArr[activeList - 1].position;
-                pos.x = x;
+                pos.x = Mathf.Lerp(listArr[activeList-1].position.x, -Screen.width/2, 0.2f);
                 listArr[activeList - 1].position = pos;
             }
 
-            float x1 = Mathf.Lerp(listArr[activeList].position.x, Screen.width / 2, 0.2f);
             Vector3 pos1 = listArr[activeList].position;
-            pos1.x = x1;
+            pos1.x = Mathf.Lerp(listArr[activeList].position.x, Screen.width / 2, 0.2f);
             listArr[activeList].position = pos1;
 
             if ((activeList + 1) <= listArr.Length - 1)
             {
-                float x = Mathf.Lerp(listArr[activeList + 1].position.x, Screen.width + (Screen.width / 2), 0.2f);
                 Vector3 pos = listArr[activeList + 1].position;
-                pos.x = x;
+                pos.x = Mathf.Lerp(listArr[activeList + 1].position.x, Screen.width + (Screen.width / 2), 0.2f);
                 listArr[activeList + 1].position = pos;
             }
         }
@@ -137,11 +131,10 @@ public class ScrollUI : MonoBehaviour
         {
             GameObject.FindWithTag("Player").SendMessage("Help", true);
             // The loop ends once the page is within one pixel of its left off-screen position.
-            while (listArr[activeList].position.x > (int)(-Screen.width / 2) + 1)
+            while (listArr[activeList].position.x > -Screen.width / 2 + 1)
             {
-                float x = Mathf.Lerp(listArr[activeList].position.x, -Screen.width / 2, 0.2f);
                 Vector3 pos = listArr[activeList].position;
-                pos.x = x;
+                pos.x = Mathf.Lerp(listArr[activeList].position.x, -Screen.width / 2, 0.2f);
                 listArr[activeList].position = pos;
 
                 yield return new WaitForEndOfFrame();
@@ -150,11 +143,10 @@ public class ScrollUI : MonoBehaviour
         else
         {
             GameObject.FindWithTag("Player").SendMessage("Help", false);
-            while (listArr[activeList].position.x > (int)(-Screen.width / 2) + 1)
+            while (listArr[activeList].position.x > -Screen.width / 2 + 1)
             {
-                float x = Mathf.Lerp(listArr[activeList].position.x, -Screen.width / 2, 0.2f);
                 Vector3 pos = listArr[activeList].position;
-                pos.x = x;
+                pos.x = Mathf.Lerp(listArr[activeList].position.x, -Screen.width / 2, 0.2f);
                 listArr[activeList].position = pos;
 
                 yield return new WaitForEndOfFrame();
