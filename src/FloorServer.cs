@@ -56,10 +56,10 @@ public class FloorServer : MonoBehaviour
     /// <summary>
     /// A ridden tile gets d cleared, so Update can collapse it; an unridden one gets d set.
     /// </summary>
-    public void YouRider(Boolean bol)
+    public void YouRider(Boolean riding)
     {
-        isRider = bol;
-        d = !bol;
+        isRider = riding;
+        d = !riding;
     }
 
     public IEnumerator Dead()

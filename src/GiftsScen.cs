@@ -54,15 +54,15 @@ public class GiftsScen : MonoBehaviour
         }
     }
 
-    public IEnumerator giftText(TextMesh olor)
+    public IEnumerator giftText(TextMesh moneyText)
     {
         yield return new WaitForSeconds(2.3f);
         // The alpha fade in the same way stops at 0.99, then the image lets clicks through again.
-        while (olor.color.a < 0.99f)
+        while (moneyText.color.a < 0.99f)
         {
-            Color color = olor.color;
+            Color color = moneyText.color;
             color.a = Mathf.Lerp(color.a, 1, 0.01f);
-            olor.color = color;
+            moneyText.color = color;
             yield return new WaitForEndOfFrame();
         }
         img.raycastTarget = false;

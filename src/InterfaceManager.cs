@@ -38,7 +38,7 @@ public class InterfaceManager : MonoBehaviour {
         else
         {
             StartCoroutine(StartScoreMenuShow());
-            SearhUI(canvas, 4, new int[] { 0, 0, 0, 2, 2 }, 1);
+            SearchUI(canvas, 4, new int[] { 0, 0, 0, 2, 2 }, 1);
             glNumb = 2;
             StartCoroutine(positionMenuButton(glNumb));
         }
@@ -122,7 +122,7 @@ public class InterfaceManager : MonoBehaviour {
 
         StartCoroutine(alphaUI(new Text[] { scoreText, scoreShadeText }, 1));
 
-        SearhUI(canvas, 6, new int[] { 0, 0, 0, 2, 2, 2}, 0);
+        SearchUI(canvas, 6, new int[] { 0, 0, 0, 2, 2, 2}, 0);
 
         StartCoroutine(alphaUI(pauseImage, 1));
         while (((Animation)cube.parent.GetComponent(typeof(Animation))).IsPlaying(AnimSart.AnimName()))
@@ -182,7 +182,7 @@ public class InterfaceManager : MonoBehaviour {
     /// </summary>
     public void Help(bool text)
     {
-        SearhUI(helpBackGroundImage.gameObject.transform, 7, new int[] { 1, 0, 0, 0, 0, 1, 1, 1, 1, 2 }, 0);
+        SearchUI(helpBackGroundImage.gameObject.transform, 7, new int[] { 1, 0, 0, 0, 0, 1, 1, 1, 1, 2 }, 0);
         
         HideTitleText(false);
 
@@ -201,7 +201,7 @@ public class InterfaceManager : MonoBehaviour {
             JumpServer.isGMenu = true;
             glNumb = 3;
             StartCoroutine(positionMenuButton(glNumb));
-            SearhUI(canvas, 4, new int[] { 0,0,0,2,2}, 1);
+            SearchUI(canvas, 4, new int[] { 0,0,0,2,2}, 1);
             ((Text)GameObject.FindWithTag("startButton").GetComponent(typeof(Text))).raycastTarget = true;
         }
         StartCoroutine(yieldUI((Text)helpBackGroundImage.gameObject.transform.GetChild(0).GetComponent(typeof(Text))));
@@ -210,9 +210,9 @@ public class InterfaceManager : MonoBehaviour {
     public void Help()
     {
         helpBackGroundImage.gameObject.SetActive(true);
-        SearhUI(helpBackGroundImage.gameObject.transform, 7, new int[] { 1, 0, 0, 0, 0, 1, 1, 1, 1, 2 }, 1);
+        SearchUI(helpBackGroundImage.gameObject.transform, 7, new int[] { 1, 0, 0, 0, 0, 1, 1, 1, 1, 2 }, 1);
         JumpServer.isGMenu = false;
-        SearhUI(canvas, 6, new int[] { 0, 0, 0, 2, 2,2 }, 0);
+        SearchUI(canvas, 6, new int[] { 0, 0, 0, 2, 2,2 }, 0);
         glNumb = 3;
         HideTitleText(true);
         StartCoroutine(positionMenuButton(glNumb));
@@ -231,20 +231,20 @@ public class InterfaceManager : MonoBehaviour {
         JumpServer.isGMenu = false;
         glNumb = 2;
         HideTitleText(true);
-        SearhUI(exitBackGroundImage.gameObject.transform, 5, new int[] { 1, 1, 1, 2 }, 1);
-        SearhUI(canvas, 6, new int[] { 0,0,0,2,2,2}, 0);
+        SearchUI(exitBackGroundImage.gameObject.transform, 5, new int[] { 1, 1, 1, 2 }, 1);
+        SearchUI(canvas, 6, new int[] { 0,0,0,2,2,2}, 0);
         StartCoroutine(positionMenuButton(glNumb));
     }
 
     public void ExitMenuClose()
     {
-        SearhUI(exitBackGroundImage.gameObject.transform, 5, new int[] { 1, 1, 1, 2 },0);
+        SearchUI(exitBackGroundImage.gameObject.transform, 5, new int[] { 1, 1, 1, 2 },0);
 
         HideTitleText(false);
         JumpServer.isGMenu = true;
         glNumb = 2;
         StartCoroutine(positionMenuButton(glNumb));
-        SearhUI(canvas, 4, new int[] { 0, 0,0, 2, 2 }, 1);
+        SearchUI(canvas, 4, new int[] { 0, 0,0, 2, 2 }, 1);
         StartCoroutine(yieldUI((Text)exitBackGroundImage.gameObject.transform.GetChild(0).GetComponent(typeof(Text))));
     }
 
@@ -263,16 +263,16 @@ public class InterfaceManager : MonoBehaviour {
         if (!JumpServer.isGMenu)
         {
             settingsBackGroundImage.gameObject.SetActive(true);
-            SearhUI(canvas, 6, new int[] { 0,0,0,2,2,2}, 0);
+            SearchUI(canvas, 6, new int[] { 0,0,0,2,2,2}, 0);
             HideTitleText(true);
-            SearhUI(settingsBackGroundImage.gameObject.transform, 11, new int[] { 1,2,2,2,2 }, 1);
+            SearchUI(settingsBackGroundImage.gameObject.transform, 11, new int[] { 1,2,2,2,2 }, 1);
 
         }
         else
         {
-            SearhUI(canvas, 4, new int[] { 0, 0,0, 2, 2 }, 1);
+            SearchUI(canvas, 4, new int[] { 0, 0,0, 2, 2 }, 1);
             HideTitleText(false);
-            SearhUI(settingsBackGroundImage.gameObject.transform, 11, new int[] { 1, 2, 2, 2, 2 }, 0);
+            SearchUI(settingsBackGroundImage.gameObject.transform, 11, new int[] { 1, 2, 2, 2, 2 }, 0);
 
             StartCoroutine(yieldUI((Text)settingsBackGroundImage.gameObject.transform.GetChild(0).GetComponent(typeof(Text))));
         }
@@ -351,7 +351,7 @@ public class InterfaceManager : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
 
         // The best-score label shows the previous record; the saved record is raised later, in
-        // filledCirlce.
+        // filledCircle.
         if (JumpServer.score > PlayerPrefs.GetInt("HIGHTSCORE"))
         {
             
@@ -368,9 +368,9 @@ public class InterfaceManager : MonoBehaviour {
         StartCoroutine(alphaUI(new Text[] {scoreDeadText,hightscoreText, moneyDeadAllText}, 1));
         StartCoroutine(alphaUI(scoreCircleImage, 1));
         StartCoroutine(positionObject((RectTransform)scoreCircleImage.gameObject.GetComponent(typeof(RectTransform)), Screen.height/2));
-        StartCoroutine(filledCirlce(scoreCircleImage, JumpServer.score));
+        StartCoroutine(filledCircle(scoreCircleImage, JumpServer.score));
 
-        StartCoroutine(filedScore(scoreDeadText, JumpServer.score));
+        StartCoroutine(filledScore(scoreDeadText, JumpServer.score));
         // With no crystals earned the crystals slide and count are skipped entirely.
         if (JumpServer.money != 0)
         {
@@ -506,7 +506,7 @@ public class InterfaceManager : MonoBehaviour {
     /// sizes the collection buffers, so it must be at least the number of Images or Texts gathered,
     /// or the writes go out of range. A child without an Image is taken as a Text.
     /// </summary>
-    public void SearhUI(Transform parentUI, int countUI, int[] countUIArr, byte mod)
+    public void SearchUI(Transform parentUI, int countUI, int[] countUIArr, byte mod)
     {
         Image[] imageArr = new Image[countUI];
         Text[] textArr = new Text[countUI];
@@ -565,7 +565,7 @@ public class InterfaceManager : MonoBehaviour {
     /// Same gathering as the fading overload but without fading: returns the Image array when any
     /// Image was found, otherwise the Text array.
     /// </summary>
-    public System.Object SearhUI(Transform parentUI, int countUI, int[] countUIArr)
+    public System.Object SearchUI(Transform parentUI, int countUI, int[] countUIArr)
     {
         Image[] imageArr = new Image[countUI];
         Text[] textArr = new Text[countUI];
@@ -625,24 +625,24 @@ public class InterfaceManager : MonoBehaviour {
         foreach (Image j in image) j.color = new Color(j.color.r, j.color.g, j.color.b, i);
     }
 
-    public System.Collections.IEnumerator alphaUI(Text[] image, float i)
+    public System.Collections.IEnumerator alphaUI(Text[] texts, float i)
     {
-        if (i < image[0].color.a) { while (image[0].color.a > i + 0.02f) { foreach (Text j in image) j.color = new Color(j.color.r, j.color.g, j.color.b, Mathf.Lerp(j.color.a, i, 0.4f)); yield return new WaitForEndOfFrame(); } }
-        else { while (image[0].color.a < i - 0.02f) { foreach (Text j in image) j.color = new Color(j.color.r, j.color.g, j.color.b, Mathf.Lerp(j.color.a, i, 0.4f)); yield return new WaitForEndOfFrame(); } }
+        if (i < texts[0].color.a) { while (texts[0].color.a > i + 0.02f) { foreach (Text j in texts) j.color = new Color(j.color.r, j.color.g, j.color.b, Mathf.Lerp(j.color.a, i, 0.4f)); yield return new WaitForEndOfFrame(); } }
+        else { while (texts[0].color.a < i - 0.02f) { foreach (Text j in texts) j.color = new Color(j.color.r, j.color.g, j.color.b, Mathf.Lerp(j.color.a, i, 0.4f)); yield return new WaitForEndOfFrame(); } }
 
-        foreach (Text j in image) j.color = new Color(j.color.r, j.color.g, j.color.b, i);
+        foreach (Text j in texts) j.color = new Color(j.color.r, j.color.g, j.color.b, i);
     }
 
     /// <summary>
     /// Menu-only fade with rate t. It stops early, without snapping, as soon as the menu flag is
     /// cleared, so a fade cut short leaves the alpha partway.
     /// </summary>
-    public System.Collections.IEnumerator alphaUI(Text[] image, float t,float i)
+    public System.Collections.IEnumerator alphaUI(Text[] texts, float t,float i)
     {
-        if (i < image[0].color.a) { while (image[0].color.a > i + 0.02f && JumpServer.isGMenu) { foreach (Text j in image) j.color = new Color(j.color.r, j.color.g, j.color.b, Mathf.Lerp(j.color.a, i, t)); yield return new WaitForEndOfFrame(); } }
-        else { while (image[0].color.a < i - 0.02f && JumpServer.isGMenu) { foreach (Text j in image) j.color = new Color(j.color.r, j.color.g, j.color.b, Mathf.Lerp(j.color.a, i, t)); yield return new WaitForEndOfFrame(); } }
+        if (i < texts[0].color.a) { while (texts[0].color.a > i + 0.02f && JumpServer.isGMenu) { foreach (Text j in texts) j.color = new Color(j.color.r, j.color.g, j.color.b, Mathf.Lerp(j.color.a, i, t)); yield return new WaitForEndOfFrame(); } }
+        else { while (texts[0].color.a < i - 0.02f && JumpServer.isGMenu) { foreach (Text j in texts) j.color = new Color(j.color.r, j.color.g, j.color.b, Mathf.Lerp(j.color.a, i, t)); yield return new WaitForEndOfFrame(); } }
 
-        if (JumpServer.isGMenu) foreach (Text j in image) j.color = new Color(j.color.r, j.color.g, j.color.b, i);
+        if (JumpServer.isGMenu) foreach (Text j in texts) j.color = new Color(j.color.r, j.color.g, j.color.b, i);
     }
 
     public System.Collections.IEnumerator alphaUI(Image image, float i)
@@ -669,7 +669,7 @@ public class InterfaceManager : MonoBehaviour {
         trns.position = new Vector3(trns.position.x, pos, trns.position.z);
     }
 
-    public System.Collections.IEnumerator filledCirlce (Image image, float score)
+    public System.Collections.IEnumerator filledCircle (Image image, float score)
     {
         // The old best is read before it may be overwritten, so the fill ratio compares against
         // the record this run had to beat.
@@ -698,7 +698,7 @@ public class InterfaceManager : MonoBehaviour {
                 scoreCircleShadeImage.eulerAngles = new Vector3(scoreCircleShadeImage.eulerAngles.x, scoreCircleShadeImage.eulerAngles.y, scoreCircleShadeImage.eulerAngles.z - 1);
 
                 // Turns the shade until its angle covers the remainder past the old best. The
-                // divisor is the stored best, which filledCirlce has already raised to this score
+                // divisor is the stored best, which filledCircle has already raised to this score
                 // when beaten. With score 150 and old best 100: 150 % 100 = 50, 50 / 150 * 360 =
                 // 120 degrees, plus a 2 degree margin.
                 while (score % hgscr * 10f / 10 / PlayerPrefs.GetInt("HIGHTSCORE") * 360 + 2 > 360 - scoreCircleShadeImage.eulerAngles.z)
@@ -735,7 +735,7 @@ public class InterfaceManager : MonoBehaviour {
     /// Counts the displayed score up from 0, easing 5% per frame. A score of 0 shows a fixed
     /// message instead.
     /// </summary>
-    public System.Collections.IEnumerator filedScore(Text text, int i)
+    public System.Collections.IEnumerator filledScore(Text text, int i)
     {
         float cnt = 0;
         if (i != 0)

@@ -72,52 +72,52 @@ public class ScrolItemShopExperemental1 : MonoBehaviour
 		}
 	}
 
-	public virtual IEnumerator itemUp(Transform numb)
+	public virtual IEnumerator itemUp(Transform item)
 	{
-		bool bol = false;
+		bool deselected = false;
 		// Only the active item rises; the loop ends if another item takes over, or when y passes
 		// 3.77.
-		if (numb==itemActive)
+		if (item==itemActive)
 		{	
-			while (numb==itemActive && numb.position.y<3.77f)
+			while (item==itemActive && item.position.y<3.77f)
 			{
 				// While held, the item drops toward 1 and the camera pulls back to -13.16; once
 				// released, it rises toward 3.78 with the camera at -8, and the selection is
 				// restored once per hold.
 				if (isGoodZone)if (Input.GetMouseButton(0))
 				{
-					numb.position = new Vector3(numb.position.x,Mathf.Lerp(numb.position.y, 1,0.03f), numb.position.z);
+					item.position = new Vector3(item.position.x,Mathf.Lerp(item.position.y, 1,0.03f), item.position.z);
 					cameraPos.localPosition = new Vector3(cameraPos.localPosition.x,cameraPos.localPosition.y, Mathf.Lerp(cameraPos.localPosition.z, -13.16f,0.03f));
-					if (!bol)
+					if (!deselected)
 					{
-						bol = true;
+						deselected = true;
 						canvas.SendMessage("DeselectItem");
 					}
 				}else{
-					if (bol)
+					if (deselected)
 					{
-						bol = false;
+						deselected = false;
 						canvas.SendMessage("SelectItem");
 						itemActive.SendMessage("Price");
 					}
-					numb.position = new Vector3(numb.position.x,Mathf.Lerp(numb.position.y, 3.78f,0.03f), numb.position.z);
+					item.position = new Vector3(item.position.x,Mathf.Lerp(item.position.y, 3.78f,0.03f), item.position.z);
 					cameraPos.localPosition = new Vector3(cameraPos.localPosition.x,cameraPos.localPosition.y, Mathf.Lerp(cameraPos.localPosition.z, -8f,0.03f));					
 				}
 				yield return new WaitForEndOfFrame();
 			}
-			if (!(numb.position.y<=3.77f)) numb.position = new Vector3(numb.position.x, 3.78f,numb.position.z);
+			if (!(item.position.y<=3.77f)) item.position = new Vector3(item.position.x, 3.78f,item.position.z);
 		}
 			
 		yield return new WaitForSeconds(0.1f);
 		// Items that are no longer active sink toward 0 and are snapped to 0 below 0.01.
-		if (numb!=itemActive)
+		if (item!=itemActive)
 		{
-			while (numb!=itemActive && numb.position.y>0.01f)
+			while (item!=itemActive && item.position.y>0.01f)
 			{
-				numb.position = new Vector3(numb.position.x,Mathf.Lerp(numb.position.y, 0,0.03f), numb.position.z);
+				item.position = new Vector3(item.position.x,Mathf.Lerp(item.position.y, 0,0.03f), item.position.z);
 				yield return new WaitForEndOfFrame();
 			}
-			if (!(numb.position.y>=0.01f)) numb.position = new Vector3(numb.position.x, 0,numb.position.z);
+			if (!(item.position.y>=0.01f)) item.position = new Vector3(item.position.x, 0,item.position.z);
 		}
 	}
 

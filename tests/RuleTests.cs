@@ -212,14 +212,14 @@ public class MenuRules : Play
     }
 
     [Fact]
-    public void SearhUISkipsCode0TakesTheChildFor1AndItsChildrenToo()
+    public void SearchUISkipsCode0TakesTheChildFor1AndItsChildrenToo()
     {
         InterfaceManager ui = GameObject.FindWithTag("Player").GetComponent<InterfaceManager>();
-        Text[] some = (Text[])ui.SearhUI(ui.canvas, 6, new[] { 0, 0, 0, 1, 1, 1 });
+        Text[] some = (Text[])ui.SearchUI(ui.canvas, 6, new[] { 0, 0, 0, 1, 1, 1 });
         Assert.Equal(new[] { "start button", "crystals title", "best title" }, some.Select(t => t.name));
-        Text[] all = (Text[])ui.SearhUI(ui.canvas, 6, new[] { 0, 0, 0, 2, 2, 2 });
+        Text[] all = (Text[])ui.SearchUI(ui.canvas, 6, new[] { 0, 0, 0, 2, 2, 2 });
         Assert.Equal(new[] { "start button", "crystals title", "crystals count", "best title", "best count" }, all.Select(t => t.name));
-        Image[] images = (Image[])ui.SearhUI(ui.helpBackGroundImage.transform, 7, new[] { 1, 0, 0, 0, 0, 1, 1, 1, 1, 2 });
+        Image[] images = (Image[])ui.SearchUI(ui.helpBackGroundImage.transform, 7, new[] { 1, 0, 0, 0, 0, 1, 1, 1, 1, 2 });
         Assert.Equal(5, images.Length);
     }
 }
