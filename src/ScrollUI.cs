@@ -119,7 +119,7 @@ public class ScrollUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Presumably started from the button; it stops the swipe logic and tells Player whether help
+	/// Started by the choice button; it stops the swipe logic and tells Player whether help
 	/// was finished (GO) or left (BACK).
 	/// </summary>
 	IEnumerator	Send ()
